@@ -83,6 +83,8 @@ namespace QuariVan.LARP64.Updater
             if (e.Error != null)
             {
                 StatusLabel.Text = e.Error.Message;
+                Application.DoEvents();
+                Thread.Sleep(3000);
             }
             else if (!e.Cancelled && File.Exists(_setupFile))
             {
